@@ -178,6 +178,21 @@ public struct Current
     }
 }
 
+public enum State
+{
+    none
+}
+
+public enum Gamemode
+{
+    none,
+    stage,
+    competition,
+    tutorial,
+    test,
+    practice
+}
+
 public class GameManager : MonoBehaviour
 {
     /// <summary>

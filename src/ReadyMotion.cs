@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ReadyMotion : MotionAbstract
+{
+    public ReadyMotion(PlayController play)
+    {
+    }
+}

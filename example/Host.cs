@@ -137,6 +137,7 @@ public static class Host
             if (s is Dropdown) Console.WriteLine("dropdown " + g.name + ": " + ((Dropdown)s).value
                 + " (" + ((Dropdown)s).options[((Dropdown)s).value].text + ")" + state);
             if (g.GetComponent<Image>() != null) Console.WriteLine("image " + path + ": " + g.GetComponent<Image>().sprite.name);
+            if (g.GetComponent<Rigidbody>() != null) Console.WriteLine("ball " + g.name + ": " + g.transform.position);
             if (g.GetComponent<AudioSource>() != null) Console.WriteLine("audio " + g.name + ": " + (g.GetComponent<AudioSource>().isPlaying ? "playing" : "paused"));
         }
     }

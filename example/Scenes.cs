@@ -139,7 +139,61 @@ public static class Scenes
         page.alertText = Label(page.authPanel, "AlertText", "");
     }
 
+    /// <summary>
+    /// A table 260 by 130 with six pockets; each target ball lies on the line from the white ball
+    /// to a pocket, so a straight shot at it pockets it.
+    /// </summary>
     static void PlayScene()
     {
+        PlayController play = Obj("PlayController").AddComponent<PlayController>();
+        play.whiteBall = Ball("WhiteBall", null, 65, 65);
+        play.targetBalls = Obj("TargetBalls");
+        Ball("1", play.targetBalls, 100, 100);
+        Ball("2", play.targetBalls, 100, 30);
+        Ball("3", play.targetBalls, 30, 100);
+        Ball("4", play.targetBalls, 30, 30);
+        for (int n = 0; n < 6; n++)
+        {
+            GameObject g = Obj("Pocket" + (n + 1));
+            g.transform.position = new Vector3(n % 3 * 130, 86, n / 3 * 130);
+            g.AddComponent<SphereCollider>().radius = 5;
+            PocketController pocket = g.AddComponent<PocketController>();
+            pocket.whiteBall = play.whiteBall;
+            pocket.targetBalls = play.targetBalls;
+        }
+
+        GameObject body = play.popupBody = Obj("PopupBody", null, false);
+        play.popupMessage = Label(body, "PopupMessage", "").gameObject;
+        play.buttonAskQuit = Obj("AskQuit", body);
+        play.buttonYes = Btn("Yes", body, play.ClickYesButton, "예");
+        play.buttonNo = Btn("No", body, play.ClickNoButton, "아니오");
+        play.buttonPlayer1 = Btn("Player1", body, () => play.SelectFirstPlayer(1), "Player 1");
+        play.buttonPlayer2 = Btn("Player2", body, () => play.SelectFirstPlayer(2), "Player 2");
+        play.buttonClear = Btn("Clear", body, play.ClickClearButton, "");
+        play.buttonNew = Btn("New", body, play.ClickNewButton, "");
+        play.stageStars = Obj("StageStars", body);
+        Sprite star = new Sprite { name = "StarFull" };
+        play.stageStar1 = Obj("StageStar1", play.stageStars);
+        play.stageStar2 = Obj("StageStar2", play.stageStars);
+        play.stageStar3 = Obj("StageStar3", play.stageStars);
+        foreach (GameObject g in new[] { play.stageStar1, play.stageStar2, play.stageStar3 }) g.AddComponent<Image>().sprite = star;
+        play.lastScore = Label(body, "LastScore", "").gameObject;
+        play.popupSend = Obj("PopupSend", body);
+        Label(play.popupSend, "Text", "");
+        play.buttonSend = Btn("ButtonSend", body, play.ClickSendButton, "다시 전송");
+        Btn("HomeButton", null, play.ClickHomeButton, "Home");
+        ResultController result = Obj("ResultController", null, false).AddComponent<ResultController>();
+        result.popupSend = play.popupSend;
+        result.buttonSend = play.buttonSend;
+        play.resultController = result.gameObject;
+    }
+
+    static GameObject Ball(string name, GameObject parent, float x, float z)
+    {
+        GameObject g = Obj(name, parent);
+        g.transform.position = new Vector3(x, 86, z);
+        g.AddComponent<Rigidbody>();
+        g.AddComponent<SphereCollider>().radius = 3;
+        return g;
     }
 }

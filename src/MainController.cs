@@ -82,6 +82,8 @@ public class MainController : MonoBehaviour
         if (select > 10)
         {
             mgr.current.isEval = true;
+            // An evaluation run's total covers that run alone.
+            mgr.ResetScore();
         }
 
         Debug.Log("select stage: " + select + " and " + (select % 10));

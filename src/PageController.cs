@@ -57,7 +57,7 @@ public class PageController : MonoBehaviour
 
     public void ClickTestButton()
     {
-        var current = GameManager.manager.current;
+        ref var current = ref GameManager.manager.current;
         current.stage = -1;
         current.isStage = true;
         GameManager.manager.currentGamemode = Gamemode.test;
@@ -69,7 +69,7 @@ public class PageController : MonoBehaviour
         if(inputKey.text.ToLower().Trim() == "practice-auth-key-placeholder")
         {
             GameManager.manager.currentGamemode = Gamemode.practice;
-            var current = GameManager.manager.current;
+            ref var current = ref GameManager.manager.current;
             current.stage = -1;
             current.isStage = true;            
             sceneCtrl.ChangeToPlay(-1);

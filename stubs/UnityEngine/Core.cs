@@ -196,8 +196,10 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A body taken out of the scene keeps no motion.</summary>
         internal static void Disable(GameObject g)
         {
+            if (g.GetComponent<Rigidbody>() != null) g.GetComponent<Rigidbody>().Sleep();
             foreach (MonoBehaviour s in g.Scripts())
             {
                 if (s.awoken) Call(s, "OnDisable");

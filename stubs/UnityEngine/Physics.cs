@@ -100,7 +100,15 @@ namespace UnityEngine
         const float FRICTION = 50f;
         static HashSet<Tuple<GameObject, GameObject>> contacts = new HashSet<Tuple<GameObject, GameObject>>();
 
+        /// <summary>Runs the step in parts short enough that no body moves more than half a unit in one.</summary>
         public static void Simulate(float step)
+        {
+            float fastest = Active<Rigidbody>().Select(r => r.velocity.magnitude).DefaultIfEmpty(0).Max();
+            int parts = Math.Max(1, (int)Math.Ceiling(fastest * step / 0.5f));
+            for (int i = 0; i < parts; i++) Move(step / parts);
+        }
+
+        static void Move(float step)
         {
             foreach (Rigidbody r in Active<Rigidbody>())
             {

@@ -71,16 +71,10 @@ public class ContestTests
     [Fact]
     public void EvaluationTotalIsSentAndSentAgainAfterAFailure()
     {
-        Launch();
-        GameManager mgr = GameManager.manager;
+        GameManager mgr = StageMode(6, true);
         mgr.team.SetTeamId(TEAM);
         mgr.team.SetTeamKey(TOKEN);
-        mgr.current.isStage = true;
-        mgr.currentGamemode = Gamemode.stage;
-        mgr.current.isEval = true;
         mgr.SetScore(2, 3);
-        new SceneController("Main").ChangeToPlay(6);
-        Frames(1);
         using (var program = new PlayerProgram())
         {
             program.Shoot("ball 1");

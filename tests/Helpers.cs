@@ -44,6 +44,28 @@ static class Play
         return Engine.objects.Find(g => g.GetComponent<T>() != null).GetComponent<T>();
     }
 
+    /// <summary>Begins behind the date check: stage mode chosen, then Play at this stage.</summary>
+    public static GameManager StageMode(int stage, bool eval = false)
+    {
+        Launch().ClickModeButton(true);
+        GameManager mgr = GameManager.manager;
+        mgr.currentGamemode = Gamemode.stage;
+        mgr.current.isStage = true;
+        mgr.current.isEval = eval;
+        new SceneController("Main").ChangeToPlay(stage);
+        Frames(1);
+        return mgr;
+    }
+
+    /// <summary>Begins behind the date check: competition entered through the launcher's handlers.</summary>
+    public static void Competition()
+    {
+        LaunchController launch = Launch();
+        launch.ClickModeButton(false);
+        launch.EnterMode();
+        Frames(1);
+    }
+
     /// <summary>The Launch scene, which today stops at its warning.</summary>
     public static LaunchController Launch()
     {

@@ -8,18 +8,6 @@ public class PlayTests
     const string BALL1 = "ball 1", BALL2 = "ball 2", BALL3 = "ball 3", BALL4 = "ball 4";
     const string WHITE_INTO_POCKET = "108.43/100", MISS = "270/20";
 
-    static GameManager StageMode(int stage, bool eval = false)
-    {
-        Launch().ClickModeButton(true);
-        GameManager mgr = GameManager.manager;
-        mgr.currentGamemode = Gamemode.stage;
-        mgr.current.isStage = true;
-        mgr.current.isEval = eval;
-        new SceneController("Main").ChangeToPlay(stage);
-        Frames(1);
-        return mgr;
-    }
-
     [Fact]
     public void StageClearedWithStarsAndTheBestScoreKept()
     {
@@ -124,10 +112,7 @@ public class PlayTests
     [Fact]
     public void CompetitionTurnsAlternateAndTheWinnerIsAnnounced()
     {
-        LaunchController launch = Launch();
-        launch.ClickModeButton(false);
-        launch.EnterMode();
-        Frames(1);
+        Competition();
         Assert.True(Shown("Player1"));
         using (var first = new PlayerProgram())
         using (var second = new PlayerProgram())
@@ -167,10 +152,7 @@ public class PlayTests
         Click("Yes");
         Assert.Equal("Main", Host.scene);
 
-        LaunchController launch = Launch();
-        launch.ClickModeButton(false);
-        launch.EnterMode();
-        Frames(1);
+        Competition();
         Click("HomeButton");
         Assert.True(Shown("New"));
         Click("Yes");

@@ -37,7 +37,7 @@ public static class Scenes
     {
         GameObject g = Obj(name, parent, active);
         g.AddComponent<Button>().onClick.AddListener(click);
-        Label(g, "Text", label);
+        g.AddComponent<Text>().text = label;
         return g;
     }
 
@@ -132,7 +132,7 @@ public static class Scenes
         page.next = Btn("NextButton", null, page.NextPage, "Next", false);
         Btn("HomeButton", null, page.ClickHomeButton, "Home");
         page.authPanel = Obj("AuthPanel", null, false);
-        page.inputKey = Field("KeyInput", page.authPanel).GetComponentInChildren<Text>();
+        page.inputKey = Field("KeyInput", page.authPanel).gameObject.GetComponentsInChildren<Text>(true)[0];
         page.inputKey.text = "인증 키를 입력하세요.";
         Btn("OkButton", page.authPanel, page.Authentication, "OK");
         Btn("CloseButton", page.authPanel, page.CloseAuthPanel, "Close");
@@ -178,8 +178,7 @@ public static class Scenes
         play.stageStar3 = Obj("StageStar3", play.stageStars);
         foreach (GameObject g in new[] { play.stageStar1, play.stageStar2, play.stageStar3 }) g.AddComponent<Image>().sprite = star;
         play.lastScore = Label(body, "LastScore", "").gameObject;
-        play.popupSend = Obj("PopupSend", body);
-        Label(play.popupSend, "Text", "");
+        play.popupSend = Label(body, "PopupSend", "").gameObject;
         play.buttonSend = Btn("ButtonSend", body, play.ClickSendButton, "다시 전송");
         Btn("HomeButton", null, play.ClickHomeButton, "Home");
         ResultController result = Obj("ResultController", null, false).AddComponent<ResultController>();

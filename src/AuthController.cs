@@ -99,6 +99,7 @@ public class AuthController : MonoBehaviour
                     .ShowWarning("온라인 인증에 실패했습니다.\n인증 키 또는 인터넷 연결 상태를 확인하십시오.");
                 Debug.Log(www.error);
             }
+            www.Dispose();
         }
 
         // Reached after both outcomes. Disabling lets LaunchController.ClickEnterButton enable the

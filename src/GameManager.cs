@@ -321,7 +321,7 @@ public class GameManager : MonoBehaviour
         Debug.Log("Setting: " + setting.ToString());
         Debug.Log("Resolution: " + resolution.ToString());
         Debug.Log("Current: " + current.ToString());
-        Debug.Log("Scores: " + GetScores().ToString());
+        Debug.Log("Scores: " + string.Join(", ", GetScores()));
         Debug.Log("Total Score: " + GetTotalScore().ToString());
     }
 }

@@ -76,6 +76,7 @@ public class ResultController : MonoBehaviour
             this.buttonSend.SetActive(true);
             this.gameObject.SetActive(false);            
         }
+        www.Dispose();
     }
 
 

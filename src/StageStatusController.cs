@@ -43,7 +43,7 @@ public class StageStatusController : MonoBehaviour
     
     private void ShowStars(int score)
     {
-        foreach (Image i in starObject.GetComponentsInChildren<Image>())
+        foreach (Image i in starObject.GetComponentsInChildren<Image>(true))
         {
             // Images named Star1, Star2 and so on are lit when their number is at most the score;
             // for example, score 2 lights Star1 and Star2 and leaves Star3 empty. starImages[0] is

@@ -36,7 +36,7 @@ static class Play
 
     public static string Text(string name)
     {
-        return Host.Find(name).GetComponentInChildren<Text>().text;
+        return Host.Find(name).GetComponentsInChildren<Text>(true)[0].text;
     }
 
     public static T Script<T>()

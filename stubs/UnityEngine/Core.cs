@@ -65,10 +65,10 @@ namespace UnityEngine
             return GetComponentsInChildren<T>().FirstOrDefault();
         }
 
-        /// <summary>The object first, then its children depth first, inactive ones included.</summary>
-        public T[] GetComponentsInChildren<T>()
+        /// <summary>The object itself always, then its children depth first; as in the engine, inactive children only when asked.</summary>
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            return Tree(true).SelectMany(g => g.components.OfType<T>()).ToArray();
+            return Tree(true).Where(g => includeInactive || g == this || g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
         }
 
         /// <summary>This object and its descendants; without inactive ones, only those whose own flags are all on.</summary>

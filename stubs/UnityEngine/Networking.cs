@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         readonly string url;
         readonly string method;
@@ -55,6 +55,13 @@ namespace UnityEngine.Networking
                 op.done = true;
             });
             return op;
+        }
+
+        /// <summary>Drops the handlers; this stand-in holds no native resources.</summary>
+        public void Dispose()
+        {
+            uploadHandler = null;
+            downloadHandler = null;
         }
 
         void Send()

@@ -149,7 +149,7 @@ public class PlayController : MonoBehaviour
             if (firstDone || secondDone)
             {
                 playing = false;
-                popup.FInishGame(firstDone ? firstPlayer : 3 - firstPlayer, Summary(players[0]) + "\n" + Summary(players[1]));
+                popup.FinishGame(firstDone ? firstPlayer : 3 - firstPlayer, Summary(players[0]) + "\n" + Summary(players[1]));
             }
             else if (!ownBall || fouled)
             {

@@ -202,11 +202,10 @@ public class PopupController
     {
 
     }
-    public void FInishGame(int winner, string roe)
+    public void FinishGame(int winner, string summary)
     {
         Text msg = popupMessage.GetComponentInChildren<Text>();
-        string c = roe + "\n" + "Player " + winner + "의 승리입니다.";
-        msg.text = c;
+        msg.text = summary + "\n" + "Player " + winner + "의 승리입니다.";
 
         Text close = buttonClear.GetComponentInChildren<Text>();
         close.text = "프로그램 종료";
@@ -231,8 +230,7 @@ public class PopupController
     public void EndTest()
     {
         Text msg = popupMessage.GetComponentInChildren<Text>();
-        string c = "테스트 정상";
-        msg.text = c;
+        msg.text = "테스트 정상";
 
         Text close = buttonClear.GetComponentInChildren<Text>();
         close.text = "Home으로 돌아가기";

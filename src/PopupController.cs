@@ -119,10 +119,7 @@ public class PopupController
         popupSend.SetActive(false);
         buttonSend.SetActive(false);
 
-        GameManager.manager.GetTotalScore();
         var configCtrl = new ConfigController();
-        var conf = GameManager.manager.config;
-        var team = GameManager.manager.team;
         var current = GameManager.manager.current;
 
         Text t = buttonClear.GetComponentInChildren<Text>();
@@ -171,10 +168,7 @@ public class PopupController
         popupSend.SetActive(false);
         buttonSend.SetActive(false);
 
-        GameManager.manager.GetTotalScore();
         var configCtrl = new ConfigController();
-        var conf = GameManager.manager.config;
-        var team = GameManager.manager.team;
         var current = GameManager.manager.current;
 
         Text t = buttonClear.GetComponentInChildren<Text>();

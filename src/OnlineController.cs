@@ -75,7 +75,7 @@ public class OnlineController
                     // GetResponse throws WebException for 4xx and 5xx replies, so those reach the
                     // catch and come back as "connection failed". "bad request" is returned only
                     // for other successful codes such as 201.
-                    if ((int)response.StatusCode == 200)
+                    if (response.StatusCode == HttpStatusCode.OK)
                     {
                         return "result ok";
                     }
@@ -113,7 +113,7 @@ public class OnlineController
                     {
                         Debug.Log("response.StatusCode: " + response.StatusCode);
 
-                        if ((int)response.StatusCode == 200)
+                        if (response.StatusCode == HttpStatusCode.OK)
                         {
                             return "result ok";
                         }
@@ -156,7 +156,7 @@ public class OnlineController
     /// </summary>
     private string DictToJsonString(string key, int value)
     {
-        string jsonStr = "\"" + key + "\":" + value + "";
+        string jsonStr = "\"" + key + "\":" + value;
         Debug.Log("jsonStr(string, int): " + jsonStr);
 
         return jsonStr;
@@ -197,8 +197,6 @@ public class OnlineController
     /// </summary>
     public string ScoreRegister(string url, string contestId, string leagueId, string teamId, string teamToken, int score)
     {
-        Config cf = GameManager.manager.config;
-
         string query = "/result";
         string apiUrl = url + query;
         // The hash uses the same contestId, leagueId, teamId, teamToken and score as the JSON

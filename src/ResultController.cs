@@ -11,8 +11,6 @@ public class ResultController : MonoBehaviour
     public GameObject popupSend;
     public GameObject buttonSend;
 
-    public ResultController() { }
-    
     /* ResultController는 게임이 끝났을 때 서버로 request를 보내는 기능을 포함한 클래스
      * UnityEngine의 컴포넌트로 게임 내 특정 오브젝트와 연결되어야 함
      */
@@ -35,14 +33,14 @@ public class ResultController : MonoBehaviour
         /* 게임 기록 전송을 위한 파라미터 세팅 ---------------------------------------------------------------------*/
         var manager = GameManager.manager;
         var leagueId = this.isStage ? manager.config.stgLeagueId : manager.config.comLeagueId;        
-        var urlToParse = this.isStage ? manager.config.stgAuthUrl : manager.config.comAuthUrl;
+        var authUrl = this.isStage ? manager.config.stgAuthUrl : manager.config.comAuthUrl;
         var contestId = manager.config.contestId;
         var teamId = manager.team.teamId;
         var teamToken = manager.team.teamKey;
         var point = manager.GetTotalScore();
 
-        var uriEp = "/result";
-        var url = urlToParse + uriEp;
+        var endpoint = "/result";
+        var url = authUrl + endpoint;
         var hash = CreateHash(contestId, leagueId, teamId, teamToken, point);
 
         Debug.Log("url: " + url);

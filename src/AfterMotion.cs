@@ -45,8 +45,6 @@ public class AfterMotion : MotionAbstract
             play.TurnToPlayer(0);
             play.motion = new ReadyMotion(play);
         }
-        
-        return;
     }
 
     public override void LateUpdate(PlayController play)
